@@ -2,6 +2,8 @@ using System;
 using System.Data.Odbc;
 using System.IO;
 using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
 
 namespace MobileWebApplication1
 {
@@ -109,6 +111,49 @@ namespace MobileWebApplication1
 			}
 
 				}
+
+		/// <summary>
+		/// Saves a copy of the map picture in mapfile to newfile as a GIF, with the route that the
+		/// last getPathString found drawn along the points of its paths; with no route, the copy is
+		/// saved as the map was.
+		/// </summary>
+		/// <param name="mapfile"></param>
+		/// <param name="newfile"></param>
+		public void drawPathinFile(string mapfile, string newfile)
+		{
+			System.Drawing.Image img = System.Drawing.Image.FromFile(mapfile);
+			// GDI+ cannot draw on an indexed GIF, so the drawing goes on a new bitmap.
+			Bitmap bmap = new Bitmap(img);
+			img.Dispose();
+			Graphics g = Graphics.FromImage(bmap);
+			Pen pen = new Pen(Color.Red, 3);
+			DataTable nodedt = ds2.Tables[0];
+			int index = nodeindex;
+			// From the destination back along prevnode; each node's pathid is the path by which it
+			// was reached, and the start node's pathid 0 names none.
+			while(index != -1)
+			{
+				DataRow nodedr = nodedt.Rows[index];
+				foreach(DataRow pathdr in ds.Tables[0].Rows)
+				{
+					if(pathdr["pathid"].ToString() == nodedr["pathid"].ToString())
+					{
+						string[] xcoods = pathdr["xcoods"].ToString().Split(',');
+						string[] ycoods = pathdr["ycoods"].ToString().Split(',');
+						Point[] points = new Point[xcoods.Length];
+						for(int i=0;i<xcoods.Length;i++)
+							points[i] = new Point(int.Parse(xcoods[i]), int.Parse(ycoods[i]));
+						if(points.Length > 1)
+							g.DrawLines(pen, points);
+						break;
+					}
+				}
+				index = getPrevNodeIndex(int.Parse(nodedr["prevnode"].ToString()));
+			}
+			g.Dispose();
+			bmap.Save(newfile, ImageFormat.Gif);
+			bmap.Dispose();
+		}
 
 		/// <summary>
 		/// Duplicate rows with the connected from and to interchanged as both ways can be traversed

@@ -63,8 +63,8 @@ namespace TourGuide
 			{
 				// The ImageButton is sized to the picture's pixel size so the click X and Y match
 				// image pixels, which are what the points store.
-				imgMap.ImageUrl =  Session["userid"] + "\\" + Session["mapfilename"].ToString() ;
-				System.Drawing.Image picThis = System.Drawing.Image.FromFile(Request.PhysicalApplicationPath + Session["userid"]  + "\\\\"+ Session["mapfilename"].ToString());
+				imgMap.ImageUrl =  Session["userid"] + "/" + Session["mapfilename"].ToString() ;
+				System.Drawing.Image picThis = System.Drawing.Image.FromFile(Request.PhysicalApplicationPath + Session["userid"]  + "/"+ Session["mapfilename"].ToString());
 				System.Drawing.Bitmap bmpAnother = new System.Drawing.Bitmap(picThis);
 				imgMap.Height = bmpAnother.Height;
 				imgMap.Width = bmpAnother.Width;
@@ -139,11 +139,13 @@ namespace TourGuide
 			this.imgMap.Click += new System.Web.UI.ImageClickEventHandler(this.imgMap_Click);
 			this.lstConnectorCood.SelectedIndexChanged += new System.EventHandler(this.lstConnectorCood_SelectedIndexChanged);
 			this.cmdPathUpdate.Click += new System.EventHandler(this.cmdPathUpdate_Click);
+			this.cmdPathCancel.Click += new System.EventHandler(this.cmdPathCancel_Click);
 
 			this.cmdPathEdit.Click += new System.EventHandler(this.cmdPathEdit_Click);
 			this.cmdPathAdd.Click += new System.EventHandler(this.cmdPathAdd_Click);
 
 
+			this.cmdPathMoveLast.Click += new System.EventHandler(this.cmdPathMoveLast_Click);
 			this.cmdPathMoveNext.Click += new System.EventHandler(this.cmdPathMoveNext_Click);
 			this.cmdPathMovePrevious.Click += new System.EventHandler(this.cmdPathMovePrevious_Click);
 

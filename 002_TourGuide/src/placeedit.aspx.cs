@@ -49,8 +49,8 @@ namespace TourGuide {
 			{
 			
 				
-				imgMap.ImageUrl = Session["userid"].ToString() + "\\" +Session["mapfilename"].ToString();
-				System.Drawing.Image img = System.Drawing.Image.FromFile (Request.PhysicalApplicationPath +  Session["userid"].ToString()  + "\\" +Session["mapfilename"].ToString());
+				imgMap.ImageUrl = Session["userid"].ToString() + "/" +Session["mapfilename"].ToString();
+				System.Drawing.Image img = System.Drawing.Image.FromFile (Request.PhysicalApplicationPath +  Session["userid"].ToString()  + "/" +Session["mapfilename"].ToString());
 				Bitmap bmap = new Bitmap(img);
 				imgMap.Height = bmap.Height;
 				imgMap.Width = bmap.Width;

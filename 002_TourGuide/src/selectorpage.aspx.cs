@@ -159,7 +159,7 @@ namespace TourGuide {
 				if ((filaddmap.PostedFile !=null) && (filaddmap.PostedFile.ContentLength>0) && Path.GetFileName(filaddmap.PostedFile.FileName).ToLower().EndsWith(".gif")) 
 				{
 					string fn = txtMapname.Text + System.IO.Path.GetFileName (filaddmap.PostedFile.FileName);
-					string strphysicdir = Server.MapPath ( Session["Userid"].ToString() ) + "\\" + fn ;
+					string strphysicdir = Server.MapPath ( Session["Userid"].ToString() ) + "/" + fn ;
 
 					try
 					{

@@ -4,6 +4,7 @@ namespace TourGuide {
 	using System.Web;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
+	using MobileWebApplication1;
 
 	/// <summary>
 	///		Summary description for showpath.
@@ -31,20 +32,20 @@ namespace TourGuide {
 
 			//***draw path on the newpath file
 			lblPathDescription.Text = pathobj.getPathString() ;
-			pathobj.drawPathinFile( Request.PhysicalApplicationPath  + Session["userid"].ToString() +"\\" + Session["mapfilename"].ToString() ,
-				Request.PhysicalApplicationPath  + Session["userid"].ToString() +"\\" + Session["newfilename"].ToString());
+			pathobj.drawPathinFile( Request.PhysicalApplicationPath  + Session["userid"].ToString() +"/" + Session["mapfilename"].ToString() ,
+				Request.PhysicalApplicationPath  + Session["userid"].ToString() +"/" + Session["newfilename"].ToString());
 			
 			// Set the image with the new file...	
 			System.Drawing.Image img ;
 			Bitmap bmap ;
-			img = System.Drawing.Image.FromFile (Request.PhysicalApplicationPath  + Session["userid"] +"\\\\" + Session["mapfilename"].ToString());
+			img = System.Drawing.Image.FromFile (Request.PhysicalApplicationPath  + Session["userid"] +"/" + Session["mapfilename"].ToString());
 			bmap = new Bitmap(img);
 			imgmap.Height = bmap.Height;
 			imgmap.Width = bmap.Width;
 			bmap.Dispose();
 			img.Dispose();
 			
-			imgmap.ImageUrl = Session["userid"].ToString() +"\\"+ Session["newfilename"].ToString();			
+			imgmap.ImageUrl = Session["userid"].ToString() +"/"+ Session["newfilename"].ToString();			
 		}
 
 		#region Web Form Designer generated code
