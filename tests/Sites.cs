@@ -37,6 +37,8 @@ public class Sites : IDisposable
 	{
 		Process.Start("kill", run.Id.ToString()).WaitForExit();
 		run.WaitForExit(30000);
+		foreach (var file in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(Db) + "*"))
+			File.Delete(file);
 	}
 
 	public string Sql(string sql)
