@@ -56,6 +56,17 @@ public class MobileTests
 	}
 
 	[Fact]
+	public void DeadEndNextToTheStartIsPassedAndPlaceWithNoPathHasNone()
+	{
+		int s = sites.AddNode(6, "Square"), d = sites.AddNode(6, "Nook"), a = sites.AddNode(6, "Arch"), t = sites.AddNode(6, "Fort"), lone = sites.AddNode(6, "Shed");
+		sites.AddPath(6, "Alley", s, d, bothways: 1);
+		sites.AddPath(6, "Arcade", s, a);
+		sites.AddPath(6, "Fort Road", a, t);
+		Assert.Equal("Start from Square follow  -  Arcade - d go to  Arch  -  Fort Road - d go to  Fort ", Route(s, t));
+		Assert.Equal("Path does not exist in database.", Route(lone, 1));
+	}
+
+	[Fact]
 	public void DirectionsNameTheOrientationAndAccessiblePaths()
 	{
 		int a = sites.AddNode(6, "Tower"), b = sites.AddNode(6, "Well"), c = sites.AddNode(6, "Mill");

@@ -27,6 +27,8 @@ public class PathTests
 		b.Post(("txtConnectorName", "Third Way"), ("txtConnectorDescription", "new"), ("txtConnectorWeight", "4"), ("chkAccessible", "on"), ("chkBothways", null), ("cmdPathUpdate", "Update"));
 		Assert.Equal("Third Way", b.Value("txtConnectorName"));
 		Assert.Equal("new|4|1|0|5 ,7 | 6, 8", sites.Sql($"select pathdesc, pathweight, isaccessible, isbothways, xcoods, ycoods from szPaths where mapid = {map} and pathname = 'Third Way'"));
+		b.Post(("cmdPathEdit", "Edit")).Post(("txtConnectorWeight", "1"), ("cmdPathUpdate", "Update"));
+		Assert.Equal("1", sites.Sql($"select pathweight from szPaths where mapid = {map} and pathname = 'Third Way'"));
 	}
 
 	[Fact]

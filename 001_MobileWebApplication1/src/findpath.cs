@@ -217,6 +217,8 @@ namespace MobileWebApplication1
 
 				//Get all connected nodes to that node.
 				string connectedNodes = getConnectedNodes(k);
+				if(connectedNodes == "")
+					return -1;
 				string[] connectedNodesArr = connectedNodes.Split(',');
 				for(i=0;i<connectedNodesArr.Length;i++)
 				{
@@ -235,8 +237,9 @@ namespace MobileWebApplication1
 				DataRow dr2 = dt2.Rows[tempindex];
 				// The prevnode set below is the only link getPathString follows back to the start.
 				j = int.Parse(dr2["nodeid"].ToString());
-				//set prevnode to be k for jth node
-				dr2["prevnode"]=k;
+				//set prevnode to be k for jth node, unless the walk steps back onto a visited node
+				if(int.Parse(dr2["visited"].ToString()) == 0)
+					dr2["prevnode"]=k;
 
 				if(nodeto == j)
 					return tempindex ;
@@ -304,8 +307,7 @@ namespace MobileWebApplication1
 		/// <returns></returns>
 		private string getConnectedNodes(int nodeid)
 		{
-			// Needs at least one path row leaving nodeid; with none, s stays empty, the Substring
-			// below gets a length of -1 and throws.
+			// With no path row leaving nodeid, s stays empty and "" is returned.
 			string s="";
 			int i;
 			DataTable algodt = ds.Tables[0];
@@ -323,7 +325,7 @@ namespace MobileWebApplication1
 
 			}
 			//To get rid of last "," from the string s;
-			s = s.Substring(0,s.Length -1);
+			s = s.TrimEnd(',');
 			
 			return s;
 		}

@@ -316,8 +316,11 @@ namespace TourGuide
 				object[] objItem = new object[5];
 
 
-				// The new pathid is not read back, so column 0 of this cached row stays empty.
+				// The new pathid is read back as the largest one, as placeedit does for nodeid.
 				DataRow dr = tblPath.NewRow();
+				cmPaths.Parameters.Clear();
+				cmPaths.CommandText = "select max(pathid) from szpaths";
+				dr[0] = cmPaths.ExecuteScalar();
 
 				dr[1] = txtConnectorName.Text ;
 				dr[2] = txtConnectorDescription.Text;
