@@ -237,7 +237,7 @@ namespace MobileWebApplication1
 				DataRow dr2 = dt2.Rows[tempindex];
 				// The prevnode set below is the only link getPathString follows back to the start.
 				j = int.Parse(dr2["nodeid"].ToString());
-				//set prevnode to be k for jth node, unless the walk steps back onto a visited node
+				//set prevnode to be k for jth node
 				if(int.Parse(dr2["visited"].ToString()) == 0)
 					dr2["prevnode"]=k;
 
