@@ -29,6 +29,7 @@ public class MobileTests
 	{
 		var b = Mode("0").Post(("txtPlace", "Li"), ("cmdSrchPlace", "Search"));
 		Assert.Equal(" 1)Library - Books and study rooms,", b.Text("lblsrchresult"));
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]
@@ -37,12 +38,14 @@ public class MobileTests
 		var b = Mode("1");
 		Assert.Equal(new[] { "Building", "Food", "Walkway" }, b.Options("selCategory"));
 		Assert.Equal(" 1)Cafe - Coffee and snacks,", b.Post(("selCategory", "2"), ("cmdCategory", "List")).Text("lblResult"));
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]
 	public void RouteGivesDirections()
 	{
 		Assert.Equal("Start from Gate follow  -  Garden Walk - south walk go to  Cafe turn left -  Cafe Steps - steps up to the hall go to  Hall ", Route(1, 4));
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]

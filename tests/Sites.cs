@@ -49,6 +49,13 @@ public class Sites : IDisposable
 		return output;
 	}
 
+	// Handles that any process holds open on the database: none once a page has been served.
+	public int Handles() => Directory.GetDirectories("/proc").Sum(p =>
+	{
+		try { return Directory.GetFiles(p + "/fd").Count(fd => new FileInfo(fd).LinkTarget == Db); }
+		catch (Exception) { return 0; }
+	});
+
 	public int Id(string insert) => int.Parse(Sql(insert + "; select last_insert_rowid();"));
 
 	public int AddNode(int map, string name, int type = 1) =>

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Web;
+using System.Web.Configuration;
 using System.Web.UI.MobileControls;
 using System.Data.Odbc;
 
@@ -100,7 +101,7 @@ namespace MobileWebApplication1
 		void Form3_Activate(System.Object sender, System.EventArgs e)
 		{
 			OdbcConnection myconn;
-			myconn = new OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+			myconn = new OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 			myconn.Open();
 
 			// Rebuilt each time Form3 activates; items show typename and post back typeid, which
@@ -111,6 +112,8 @@ namespace MobileWebApplication1
 			selCategory.DataTextField = "typename";
 			selCategory.DataValueField = "typeid";
 			selCategory.DataBind();
+			myReader.Close();
+			myconn.Close();
 
 		}
 
@@ -129,7 +132,7 @@ namespace MobileWebApplication1
 			OdbcDataReader myreader;
 			int i = 1;
 			string str="";
-			myConn= new OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+			myConn= new OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 			myConn.Open();
 			// ODBC binds ? by position, so the parameter name is not used. Map 6 is fixed here, in
 			// Form5_Activate, Form6_Activate and cmdsearchpath_Click, so all pages list the same
@@ -144,6 +147,8 @@ namespace MobileWebApplication1
 				str = str + " " + i.ToString() + ")" + myreader.GetString(0) + " - " + myreader.GetString(1)+ ",";
 				i++;
 			}
+			myreader.Close();
+			myConn.Close();
 			lblResult.Text = str;
 		}
 
@@ -163,7 +168,7 @@ namespace MobileWebApplication1
 			int i = 1;
 			string str="";
 
-			myConn= new OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+			myConn= new OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 			myConn.Open();
 			
 			cmd = new OdbcCommand("Select NodeName , NodeDescription from szNodes where mapid=6 and nodename like  ? order by nodename",myConn);
@@ -177,6 +182,8 @@ namespace MobileWebApplication1
 				str = str + " " + i.ToString() + ")" + myreader.GetString(0) + " - " + myreader.GetString(1)+ ",";
 				i++;
 			}
+			myreader.Close();
+			myConn.Close();
 			lblsrchresult.Text = str;
 
 		}
@@ -198,7 +205,7 @@ namespace MobileWebApplication1
 
 		private void BindDropdown(SelectionList dd, string strsql,string datavalue,string datatext) 
 		{
-			string strconn = "DSN=tg;UID=sa;Pwd=<password>";
+			string strconn = WebConfigurationManager.AppSettings["tg"];
 			OdbcDataReader myreader;
 			OdbcConnection myconn = new OdbcConnection(strconn);
 			myconn.Open();
@@ -212,6 +219,8 @@ namespace MobileWebApplication1
 			dd.DataTextField=datatext;
 			dd.DataValueField=datavalue;
 			dd.DataBind();
+			myreader.Close();
+			myconn.Close();
 		}
 
 

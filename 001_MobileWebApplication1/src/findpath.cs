@@ -1,6 +1,7 @@
 using System;
 using System.Data.Odbc;
 using System.IO;
+using System.Web.Configuration;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -40,7 +41,7 @@ namespace MobileWebApplication1
 		/// </summary>
 		private void fillDataforConnector()
 		{
-			strConn = "DSN=tg;UID=sa;Pwd=<password>";
+			strConn = WebConfigurationManager.AppSettings["tg"];
 			myConn = new OdbcConnection(strConn);
 
 			myConn.Open();
@@ -54,6 +55,7 @@ namespace MobileWebApplication1
 			cmd.CommandText = "Select pathid , nodefrom , nodeto ,pathname ,pathweight,isaccessible,isbothways, xcoods, ycoods,pathdesc from szpaths where mapid = " + mapid.ToString()+"order by nodefrom, pathweight,nodeto";
 			da = new OdbcDataAdapter(cmd);
 			da.Fill(ds);
+			myConn.Close();
 		}
 
 		/// <summary>
@@ -61,7 +63,7 @@ namespace MobileWebApplication1
 		/// </summary>
 		private void fillDataforNodes()
 		{
-			strConn = "DSN=tg;UID=sa;Pwd=<password>";
+			strConn = WebConfigurationManager.AppSettings["tg"];
 			myConn = new OdbcConnection(strConn);
 
 			myConn.Open();
@@ -75,6 +77,7 @@ namespace MobileWebApplication1
 			cmd.CommandText = "Select nodeid,visited=0, weight=100000.0, prevnode=0,nodename,nodedescription,pathid=0,nodex, nodey from sznodes where mapid = " + mapid.ToString()+ " order by nodeid";
 			da = new OdbcDataAdapter(cmd);
 			da.Fill(ds2);
+			myConn.Close();
 		}
 
 		public findpath()
@@ -508,7 +511,7 @@ namespace MobileWebApplication1
 			DataSet ds;
 			DataTable dt;
 			DataRow dr;
-			strconn = "DSN=tg;UID=sa;Pwd=<password>";
+			strconn = WebConfigurationManager.AppSettings["tg"];
 			OdbcConnection myconn = new OdbcConnection(strconn);
 
 			myconn.Open();
@@ -519,6 +522,7 @@ namespace MobileWebApplication1
 			cmd.CommandText = strsql;
 			OdbcDataAdapter da = new OdbcDataAdapter(cmd);
 			da.Fill(ds);
+			myconn.Close();
 
 			dt = ds.Tables[0];
 			
