@@ -14,11 +14,14 @@ public class MapTests
 	[Fact]
 	public void ChoosingAMapOpensOptionsOnIt()
 	{
+		sites.Sql("insert into szmapdata (mapname, mapfile, userid) values ('Elsewhere', 'Campusmap.gif', 'guest')");
 		var b = new Browser(sites.Url + "TourGuide/").Get("selectorpage.aspx");
 		Assert.Contains("Campus", b.Options("ddmapnames"));
+		Assert.DoesNotContain("Elsewhere", b.Options("ddmapnames"));
 		b.Post(("ddmapnames", "6"), ("cmdGo", "Go"));
 		Assert.EndsWith("/options.aspx", b.Address);
 		Assert.Contains("src=\"admin/Campusmap.gif\"", b.Get("placeedit.aspx").Html);
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]
@@ -29,6 +32,7 @@ public class MapTests
 		Assert.Contains("Harbour", b.Options("ddmapnames"));
 		Assert.Equal("Harbourport.gif|admin", sites.Sql("select mapfile, userid from szmapdata where mapname = 'Harbour'"));
 		Assert.True(File.Exists(Browser.Root("002_TourGuide/src/admin/Harbourport.gif")));
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]

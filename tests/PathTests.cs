@@ -23,12 +23,16 @@ public class PathTests
 		var (b, map) = Editor();
 		Assert.Equal(("First Way", "checked"), (b.Value("txtConnectorName"), b.Html.Contains("name=\"chkBothways\" checked") ? "checked" : ""));
 		Assert.Equal(new[] { "1  ,  3", "2  ,  4" }, b.Options("lstConnectorCood"));
-		b.Post(("cmdPathAdd", "Add")).Post(("imgMap.x", "5"), ("imgMap.y", "6")).Post(("imgMap.x", "7"), ("imgMap.y", "8"));
+		// Update with no point saves nothing and stays in add mode.
+		b.Post(("cmdPathAdd", "Add")).Post(("cmdPathUpdate", "Update"));
+		Assert.Equal("2", sites.Sql($"select count(*) from szPaths where mapid = {map}"));
+		b.Post(("imgMap.x", "5"), ("imgMap.y", "6")).Post(("imgMap.x", "7"), ("imgMap.y", "8"));
 		b.Post(("txtConnectorName", "Third Way"), ("txtConnectorDescription", "new"), ("txtConnectorWeight", "4"), ("chkAccessible", "on"), ("chkBothways", null), ("cmdPathUpdate", "Update"));
 		Assert.Equal("Third Way", b.Value("txtConnectorName"));
 		Assert.Equal("new|4|1|0|5 ,7 | 6, 8", sites.Sql($"select pathdesc, pathweight, isaccessible, isbothways, xcoods, ycoods from szPaths where mapid = {map} and pathname = 'Third Way'"));
 		b.Post(("cmdPathEdit", "Edit")).Post(("txtConnectorWeight", "1"), ("cmdPathUpdate", "Update"));
 		Assert.Equal("1", sites.Sql($"select pathweight from szPaths where mapid = {map} and pathname = 'Third Way'"));
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]

@@ -26,6 +26,10 @@ public class PlaceTests
 		Assert.Equal("Gamma", b.Value("txtPlaceName"));
 		Assert.Equal("Gamma|new|7|9|2", sites.Sql($"select NodeName, NodeDescription, nodex, nodey, nodetype from szNodes where mapid = {map} and NodeName = 'Gamma'"));
 		Assert.Equal("Gamma", b.Post(("cmdMoveLast", "Last")).Value("txtPlaceName"));
+		b.Post(("cmdAdd", "Add")).Post(("txtPlaceName", "Delta"), ("txtXCood", ""), ("txtYCood", ""), ("cmdUpdate", "Update"));
+		Assert.Equal(("Delta", ""), (b.Value("txtPlaceName"), b.Value("txtXCood")));
+		Assert.Equal("NULL|NULL", sites.Sql($"select quote(nodex), quote(nodey) from szNodes where mapid = {map} and NodeName = 'Delta'"));
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]

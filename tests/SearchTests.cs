@@ -31,6 +31,7 @@ public class SearchTests
 		var b = sites.OnMap(6, "WebForm1.aspx");
 		Assert.Equal(new[] { "Cafe" }, Places(b.Post(("searchby", "rdCategory"), ("ddCategory", "2"), ("cmdSearch", "Search"))));
 		Assert.Equal(new[] { "Library" }, Places(b.Post(("searchby", "rdPlace"), ("txtPlace", "ibr"), ("cmdSearch", "Search"))));
+		Assert.Equal(0, sites.Handles());
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ namespace TourGuide {
 	using System;
 	using System.Data;
 	using System.Web;
+	using System.Web.Configuration;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 
@@ -30,7 +31,7 @@ namespace TourGuide {
 			if (!this.Page.IsPostBack)
 			{
 				// Filling the category and place search criteria
-				System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+				System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 				myConn.Open();
 				System.Data.Odbc.OdbcCommand myCommand = new System.Data.Odbc.OdbcCommand("select typeid, typename from szTypes",myConn);
 				System.Data.Odbc.OdbcDataReader dr = myCommand.ExecuteReader(); 
@@ -93,7 +94,7 @@ namespace TourGuide {
 		{
 			string str="";
 			string myquery ="";
-			System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+			System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 			System.Data.Odbc.OdbcCommand myCommand = new System.Data.Odbc.OdbcCommand();
 			if(rdCategory.Checked)
 			{
@@ -122,6 +123,7 @@ namespace TourGuide {
 			dgResults.DataBind();
 			dgResults.Visible=true;
 			dr.Close();
+			myConn.Close();
 		}
 		
 		private void ddCategory_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -150,7 +152,7 @@ namespace TourGuide {
 			{
 				// bind these values for using in next page.
 				DataSet ds = new DataSet();
-				string strConn = "DSN=tg;UID=sa;Pwd=<password>" ;
+				string strConn = WebConfigurationManager.AppSettings["tg"] ;
 
 				System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection(strConn);
 				System.Data.Odbc.OdbcCommand myCommand =new System.Data.Odbc.OdbcCommand("Select userid, mapfile ,mapid from szmapdata where mapid = ?",myConn);

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Web;
+using System.Web.Configuration;
 using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -75,7 +76,7 @@ namespace TourGuide
 				// edit mode.
 				Session.Add("modepath", "browse");
 				
-				strConn = "DSN=tg;UID=sa;Pwd=<password>";
+				strConn = WebConfigurationManager.AppSettings["tg"];
 				myConn = new OdbcConnection(strConn);
 				myConn.Open();
 
@@ -96,6 +97,7 @@ namespace TourGuide
 				ds = new DataSet();
 				ds.Reset();
 				odaPaths.Fill (ds);
+				myConn2.Close();
 
 				// The table is cached in Session so later postbacks navigate and edit without
 				// querying again.
@@ -151,9 +153,17 @@ namespace TourGuide
 
 			this.cmdPathMoveFirst.Click += new System.EventHandler(this.cmdPathMoveFirst_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
+			this.Unload += new System.EventHandler(this.Page_Unload);
 
 		}
 		#endregion
+
+		private void Page_Unload(object sender, System.EventArgs e)
+		{
+			// The connection that Page_Load or UpdateData opened, also when an update failed.
+			if(myConn != null)
+				myConn.Close();
+		}
 
 
 		/// <summary>
@@ -280,9 +290,13 @@ namespace TourGuide
 
 		private void UpdateData()
 		{
+			// A path needs at least one point: without one nothing is saved and the form stays as
+			// it is, so points can still be clicked.
+			if(lstConnectorCood.Items.Count == 0)
+				return;
 
 			// update the database
-			strConn = "DSN=tg;UID=sa;Pwd=<password>";
+			strConn = WebConfigurationManager.AppSettings["tg"];
 			myConn = new OdbcConnection(strConn);
 			myConn.Open();
 		
@@ -409,8 +423,8 @@ namespace TourGuide
 			{
 				result +=  lst.Text.Substring(0,lst.Text.IndexOf(",")) + ",";
 			}
-			// With no items the result is empty, so the length passed here is -1; a path needs at
-			// least one point.
+			// With no items the length passed here would be -1; UpdateData saves no path without a
+			// point.
 			result = result.Substring(0,result.Length-1);
 			return result;
 		}
@@ -456,7 +470,7 @@ namespace TourGuide
 
 		private void  BindDropdown(DropDownList dd)
 		{
-			string strConn = "DSN=tg;UID=sa;Pwd=<password>" ;
+			string strConn = WebConfigurationManager.AppSettings["tg"] ;
 			OdbcDataReader dr;
 
 			OdbcConnection myConn = new OdbcConnection(strConn);
@@ -475,13 +489,15 @@ namespace TourGuide
 			dd.DataTextField = "nodename";
 			dd.DataValueField = "nodeid";
 			dd.DataBind();
+			dr.Close();
+			myConn.Close();
 
 		}
 
 
 		private void  BindCategoryDropdown()
 		{
-			string strConn = "DSN=tg;UID=sa;Pwd=<password>";
+			string strConn = WebConfigurationManager.AppSettings["tg"];
 
 			OdbcDataReader dr;
 
@@ -500,6 +516,8 @@ namespace TourGuide
 			ddCategory.DataTextField = "typename";
 			ddCategory.DataValueField = "typeid";
 			ddCategory.DataBind();
+			dr.Close();
+			myConn.Close();
 
 		}
 

@@ -3,6 +3,7 @@ namespace TourGuide {
 	using System.Data;
 	using System.Data.Odbc;
 	using System.Web;
+	using System.Web.Configuration;
 	using System.Web.UI.WebControls;
 
 	/// <summary>
@@ -52,7 +53,7 @@ namespace TourGuide {
 
 		private void BindDropdown(DropDownList dd)
 		{
-			OdbcConnection myConn = new OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+			OdbcConnection myConn = new OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 			myConn.Open();
 			OdbcCommand cmd = new OdbcCommand("select pathid , pathname from szpaths where mapid = ? order by pathid", myConn);
 			cmd.Parameters.Add(new OdbcParameter("mapid", Session["mapid"].ToString()));
@@ -76,7 +77,7 @@ namespace TourGuide {
 
 		private void ShowOrientation()
 		{
-			OdbcConnection myConn = new OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+			OdbcConnection myConn = new OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 			myConn.Open();
 			txtOrientation.Text = Convert.ToString(GetOrientation(myConn));
 			myConn.Close();
@@ -89,7 +90,7 @@ namespace TourGuide {
 
 		private void cmdSave_Click(object sender, System.EventArgs e)
 		{
-			OdbcConnection myConn = new OdbcConnection("DSN=tg;UID=sa;Pwd=<password>");
+			OdbcConnection myConn = new OdbcConnection(WebConfigurationManager.AppSettings["tg"]);
 			myConn.Open();
 			// An insert where the pair has no row, an update where it has one; both take the text
 			// first and then the pair.

@@ -3,6 +3,7 @@ namespace TourGuide {
 	using System.Data;
 	using System.Drawing;
 	using System.Web;
+	using System.Web.Configuration;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 
@@ -60,7 +61,7 @@ namespace TourGuide {
 				Session.Add("mode" , "browse");
 		
 						
-				strConn = "DSN=tg;UID=sa;Pwd=<password>" ;
+				strConn = WebConfigurationManager.AppSettings["tg"] ;
 				myConn = new System.Data.Odbc.OdbcConnection(strConn);
 				myConn.Open();
 
@@ -82,6 +83,8 @@ namespace TourGuide {
 				ddCAtegory.DataTextField	= "typename";
 				ddCAtegory.DataValueField	= "typeid";
 				ddCAtegory.DataBind();           
+				drCategory.Close();
+				myConn1.Close();
 		
 	
 				cmNodes.CommandText = "Select nodeid, NodeName, NodeDescription, nodex, nodey,nodetype from szNodes where mapid = ? order by Nodename";
@@ -135,8 +138,16 @@ namespace TourGuide {
 			this.cmdMoveFirst.Click += new System.EventHandler(this.cmdMoveFirst_Click);
 			this.imgMap.Click += new System.Web.UI.ImageClickEventHandler(this.imgMap_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
+			this.Unload += new System.EventHandler(this.Page_Unload);
 		}
 		#endregion
+
+		private void Page_Unload(object sender, System.EventArgs e)
+		{
+			// The connection that Page_Load or UpdateData opened, also when an update failed.
+			if(myConn != null)
+				myConn.Close();
+		}
 
 		private void cmdMoveFirst_Click(object sender, System.EventArgs e)
 		{
@@ -251,7 +262,7 @@ namespace TourGuide {
 
 		private void UpdateData()
 		{
-			strConn = "DSN=tg;UID=sa;Pwd=<password>" ;
+			strConn = WebConfigurationManager.AppSettings["tg"] ;
 			myConn = new System.Data.Odbc.OdbcConnection(strConn);
 			myConn.Open();
 						
@@ -270,8 +281,8 @@ namespace TourGuide {
 				cmNodes.CommandText = mySelect;
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeName", txtPlaceName.Text));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeDescription", txtPlaceDescription.Text));
-				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodex", Int32.Parse(txtXCood.Text)));
-				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodey", Int32.Parse(txtYCood.Text)));
+				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodex", GetCood(txtXCood)));
+				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodey", GetCood(txtYCood)));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodetype", Int32.Parse(ddCAtegory.SelectedValue)));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@mapid", Session["mapid"].ToString()));
 				cmNodes.ExecuteNonQuery();
@@ -281,8 +292,8 @@ namespace TourGuide {
 				r1[0] = GetLatestID();
 				r1[1] = txtPlaceName.Text ;
 				r1[2] = txtPlaceDescription.Text;
-				r1[3] = Int32.Parse(txtXCood.Text) ;
-				r1[4] = Int32.Parse(txtYCood.Text);
+				r1[3] = GetCood(txtXCood) ;
+				r1[4] = GetCood(txtYCood);
 				r1[5] = Int32.Parse(ddCAtegory.SelectedValue);
 				
 				t.Rows.Add(r1);
@@ -304,8 +315,8 @@ namespace TourGuide {
 
 				r1[1]= txtPlaceName.Text ;
 				r1[2]= txtPlaceDescription.Text;
-				r1[3]= Int32.Parse(txtXCood.Text);
-				r1[4]= Int32.Parse(txtYCood.Text);
+				r1[3]= GetCood(txtXCood);
+				r1[4]= GetCood(txtYCood);
 				r1[5]= Int32.Parse(ddCAtegory.SelectedValue);
 				r1.EndEdit();
 				t.AcceptChanges();
@@ -318,8 +329,8 @@ namespace TourGuide {
 				cmNodes.CommandText = mySelect;
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeName", txtPlaceName.Text));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeDescription", txtPlaceDescription.Text));
-				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@Nodex", Int32.Parse(txtXCood.Text)));
-				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeY", Int32.Parse(txtYCood.Text)));
+				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@Nodex", GetCood(txtXCood)));
+				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeY", GetCood(txtYCood)));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodetype", Int32.Parse(ddCAtegory.SelectedValue)));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@mapid", Session["mapid"].ToString()));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodeid", r1[0]));
@@ -335,9 +346,18 @@ namespace TourGuide {
 			txtXCood.Text = e.X.ToString();
 			txtYCood.Text = e.Y.ToString();
 		}
+		/// <summary>
+		///		The coordinate in the box, or null where it is empty, which ShowData shows as empty.
+		/// </summary>
+		private object GetCood(TextBox txtCood)
+		{
+			if(txtCood.Text == "")
+				return DBNull.Value;
+			return Int32.Parse(txtCood.Text);
+		}
 		private int GetLatestID()
 		{
-			string strconn = "DSN=tg;UID=sa;Pwd=<password>" ;
+			string strconn = WebConfigurationManager.AppSettings["tg"] ;
 			System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection(strconn);
 			myConn.Open();
 
@@ -351,6 +371,7 @@ namespace TourGuide {
 			ds.Reset();
 			
 			odaNodes.Fill(ds);
+			myConn.Close();
 			DataTable t = ds.Tables[0];
 			DataRow r1 = t.Rows[0];
 			return  Int32.Parse(r1[0].ToString());

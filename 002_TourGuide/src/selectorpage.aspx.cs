@@ -2,6 +2,7 @@ namespace TourGuide {
 	using System;
 	using System.Data;
 	using System.Web;
+	using System.Web.Configuration;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using System.IO;
@@ -67,19 +68,22 @@ namespace TourGuide {
 
 		private void BindDropDown(DropDownList dd)
 		{
-			string strConn = "DSN=tg;UID=sa;Pwd=<password>";
+			string strConn = WebConfigurationManager.AppSettings["tg"];
 			System.Data.Odbc.OdbcDataReader dr;
 			System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection(strConn);
 			myConn.Open();
 			System.Data.Odbc.OdbcCommand myCommand = new System.Data.Odbc.OdbcCommand();
 			myCommand.Connection = myConn;
 			myCommand.CommandType = CommandType.Text;
-			myCommand.CommandText = "Select mapid , mapname from szmapdata" ;
+			myCommand.CommandText = "Select mapid , mapname from szmapdata where userid = ?" ;
+			myCommand.Parameters.Add(new System.Data.Odbc.OdbcParameter("@UserID", Session["userid"].ToString()));
 			dr = myCommand.ExecuteReader();
 			dd.DataSource = dr;
 			dd.DataTextField = "mapname";
 			dd.DataValueField = "mapid";
 			dd.DataBind();
+			dr.Close();
+			myConn.Close();
 		}
 
 		private void optAddMap_CheckedChanged(object sender, System.EventArgs e)
@@ -99,7 +103,7 @@ namespace TourGuide {
 			
 			DataRow r;
 			
-			strConn = "DSN=tg;UID=sa;Pwd=<password>" ;
+			strConn = WebConfigurationManager.AppSettings["tg"] ;
 			System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection(strConn);
 			myConn.Open(); 
 			
@@ -112,6 +116,7 @@ namespace TourGuide {
 			odaMapdata.SelectCommand   = myCommand ;
 
 			odaMapdata.Fill(ds);
+			myConn.Close();
 			t = ds.Tables[0];
 			r = t.Rows[0];
 			
@@ -126,7 +131,7 @@ namespace TourGuide {
 		
 		private void AddMap(string mapname , string mapfilename)
 		{
-			string strConn = "DSN=tg;UID=sa;Pwd=<password>";
+			string strConn = WebConfigurationManager.AppSettings["tg"];
 			System.Data.Odbc.OdbcConnection myConn = new System.Data.Odbc.OdbcConnection(strConn);
 			myConn.Open();			
 			
@@ -141,6 +146,7 @@ namespace TourGuide {
 					
 			
 			myCommand.ExecuteNonQuery();
+			myConn.Close();
 
 
 		}
