@@ -11,8 +11,8 @@ pids=
 trap 'kill $pids 2>/dev/null; wait; rm -rf "$run"' EXIT
 trap 'exit 0' INT TERM
 
-dotnet build -nologo -v q "$root/001_MobileWebApplication1/MobileWebApplication1.csproj"
-dotnet build -nologo -v q "$root/002_TourGuide/TourGuide.csproj"
+dotnet build -nologo -v q "$root/MobileWebApplication1/MobileWebApplication1.csproj"
+dotnet build -nologo -v q "$root/TourGuide/TourGuide.csproj"
 
 # The SQL Server stand-in: the shim of stubs/odbc on Debian's SQLite ODBC driver.
 driver=/usr/lib/$(gcc -print-multiarch)/odbc
@@ -51,7 +51,7 @@ http {
 EOF
 
 fastcgi-mono-server4 /socket=unix:"$run/mono.sock" \
-	/applications=/MobileWebApplication1:"$root/001_MobileWebApplication1/src/",/TourGuide:"$root/002_TourGuide/src/" &
+	/applications=/MobileWebApplication1:"$root/MobileWebApplication1/src/",/TourGuide:"$root/TourGuide/src/" &
 pids="$pids $!"
 nginx -p "$run" -c "$run/nginx.conf" &
 pids="$pids $!"

@@ -31,7 +31,7 @@ public class MapTests
 		Assert.Equal("The file has been uploaded.", b.Text("lblError"));
 		Assert.Contains("Harbour", b.Options("ddmapnames"));
 		Assert.Equal("Harbourport.gif|admin", sites.Sql("select mapfile, userid from szmapdata where mapname = 'Harbour'"));
-		Assert.True(File.Exists(Browser.Root("002_TourGuide/src/admin/Harbourport.gif")));
+		Assert.True(File.Exists(Browser.Root("TourGuide/src/admin/Harbourport.gif")));
 		Assert.Equal(0, sites.Handles());
 	}
 
@@ -40,7 +40,7 @@ public class MapTests
 	{
 		Assert.Equal("Please select a .gif file to upload.", Upload("Plain", "plain.png").Text("lblError"));
 		Assert.Equal("Please enter a valid map name.", Upload("../Out", "out.gif").Text("lblError"));
-		Assert.False(File.Exists(Browser.Root("002_TourGuide/src/Outout.gif")));
+		Assert.False(File.Exists(Browser.Root("TourGuide/src/Outout.gif")));
 		Assert.Equal("0", sites.Sql("select count(*) from szmapdata where mapname in ('Plain', '../Out')"));
 	}
 

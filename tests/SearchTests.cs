@@ -47,7 +47,7 @@ public class SearchTests
 		Assert.True(route.r > 200 && route.g < 60 && route.b < 60, route.ToString());
 		Assert.Equal(Pixel(image, 10, 10), Pixel(image, 120, 100));
 
-		var map = File.ReadAllBytes(Browser.Root("002_TourGuide/src/admin/Campusmap.gif"));
+		var map = File.ReadAllBytes(Browser.Root("TourGuide/src/admin/Campusmap.gif"));
 		b = Choose("Gate", "1");
 		Assert.Equal("Path does not exist in database.", b.Text("lblPathDescription"));
 		var unchanged = ImageResult.FromMemory(b.Bytes(Regex.Match(b.Html, "id=\"imgmap\" src=\"([^\"]*)\"").Groups[1].Value), ColorComponents.RedGreenBlue);

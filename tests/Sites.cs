@@ -112,7 +112,7 @@ public class Browser
 		var form = new MultipartFormDataContent();
 		foreach (var f in fields.Where(f => f.Value != null))
 			if (f.Key == "filaddmap")
-				form.Add(new ByteArrayContent(File.ReadAllBytes(Root("002_TourGuide/src/admin/Campusmap.gif"))), f.Key, f.Value);
+				form.Add(new ByteArrayContent(File.ReadAllBytes(Root("TourGuide/src/admin/Campusmap.gif"))), f.Key, f.Value);
 			else
 				form.Add(new StringContent(f.Value), f.Key);
 		return Send(new HttpRequestMessage(HttpMethod.Post, Address) { Content = form });
