@@ -73,7 +73,7 @@ namespace MobileWebApplication1
 			this.Form3.Activate += new System.EventHandler(this.Form3_Activate);
 			this.Form4.Activate += new System.EventHandler(this.Form4_Activate);
 			this.Form5.Activate += new System.EventHandler(this.Form5_Activate);
-			this.slfrom.SelectedIndexChanged += new System.EventHandler(this.SelectionList1_SelectedIndexChanged);
+			this.slfrom.SelectedIndexChanged += new System.EventHandler(this.slfrom_SelectedIndexChanged);
 			this.cmdsearchpath.Click += new System.EventHandler(this.cmdsearchpath_Click);
 			this.Form6.Activate += new System.EventHandler(this.Form6_Activate);
 			this.Load += new System.EventHandler(this.Page_Load);
@@ -188,7 +188,7 @@ namespace MobileWebApplication1
 
 		}
 
-		void SelectionList1_SelectedIndexChanged(System.Object sender, System.EventArgs e)
+		void slfrom_SelectedIndexChanged(System.Object sender, System.EventArgs e)
 		{
 		
 		}
@@ -229,14 +229,14 @@ namespace MobileWebApplication1
 		{
 
 
-			findpath map1 = new findpath();
+			findpath pathobj = new findpath();
 			
-			map1.mapid=6;
+			pathobj.mapid=6;
 			// Both lists need a selection whose value parses as an int; getPathString searches
 			// between these nodeids on map 6.
-			map1.nodefrom = int.Parse(slfrom.Selection.Value);
-			map1.nodeto = int.Parse(slto.Selection.Value);
-			this.lblPath.Text = map1.getPathString();
+			pathobj.nodefrom = int.Parse(slfrom.Selection.Value);
+			pathobj.nodeto = int.Parse(slto.Selection.Value);
+			this.lblPath.Text = pathobj.getPathString();
 			this.ActiveForm = Form7;
 
 

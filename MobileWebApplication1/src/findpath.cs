@@ -93,24 +93,19 @@ namespace MobileWebApplication1
 		/// <returns></returns>
 		public string getPathString()
 		{
-			string o ="";
-			string p = "";
 			fillDataforConnector();
 			fillDataforNodes();
 
 			// Must run after fillDataforConnector and before the search, or paths marked both ways
 			// could only be followed from nodefrom to nodeto.
 			modifydatasetfortwoways();
-			int nodeindexdone = ApplyShortestPathAlgorithm();
-			nodeindex = nodeindexdone; //set the nodeindex
+			nodeindex = ApplyShortestPathAlgorithm();
 			// -1 means the walk stopped without reaching nodeto.
-			if(nodeindexdone == -1)
+			if(nodeindex == -1)
 				return "Path does not exist in database.";
 			else
 			{
-				DataTable dtt2 = ds2.Tables[0];
-				o = getPathString(nodeindexdone);
-				return o;
+				return getPathString(nodeindex);
 			}
 
 				}
@@ -292,7 +287,7 @@ namespace MobileWebApplication1
 			for(i=0;i<algodt.Rows.Count;i++)
 			{
 				algodr = algodt.Rows[i];
-				if(int.Parse(algodr["visited"].ToString()) == 0 && algodt.Rows[i][0].ToString() == nodeid.ToString())
+				if(int.Parse(algodr["visited"].ToString()) == 0 && algodr["nodeid"].ToString() == nodeid.ToString())
 				{
 					algodr["weight"] = weight + addon;
 					algodr["pathid"] = pathid;
