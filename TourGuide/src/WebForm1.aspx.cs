@@ -23,7 +23,7 @@ namespace TourGuide {
 		protected System.Web.UI.WebControls.Button cmdSearch;
 		protected System.Web.UI.WebControls.Panel Panel1;
 		System.Web.UI.WebControls.ButtonColumn dgbc;
-		protected string strtemp = "";
+		protected string strCategory = "";
 
 
 		private void Page_Load(object sender, System.EventArgs e)
@@ -53,8 +53,8 @@ namespace TourGuide {
 				myConn.Close();
 			}	
 			// storing the category on server.
-			if(strtemp == "")
-			   strtemp = ddCategory.SelectedItem.Value;
+			if(strCategory == "")
+			   strCategory = ddCategory.SelectedItem.Value;
 
 		}
 
@@ -99,7 +99,7 @@ namespace TourGuide {
 			if(rdCategory.Checked)
 			{
 				//querying according to search criteria.. category
-				str = strtemp;
+				str = strCategory;
 				myquery= "select nodeid, nodename as [Place], nodedescription as [Place Details], typename as [Place Category] from sznodes,sztypes where typeid= nodetype and typeid= ?" + 
 					" and mapid = ? order by nodename";			
 				myCommand.Parameters.Add(new System.Data.Odbc.OdbcParameter("@typeid", str));
@@ -129,7 +129,7 @@ namespace TourGuide {
 		private void ddCategory_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// storing the category on server
-			strtemp = ddCategory.SelectedItem.Value;
+			strCategory = ddCategory.SelectedItem.Value;
 		}
 		
 		private void rdPlace_CheckedChanged(object sender, System.EventArgs e)

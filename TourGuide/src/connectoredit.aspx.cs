@@ -65,12 +65,12 @@ namespace TourGuide
 				// The ImageButton is sized to the picture's pixel size so the click X and Y match
 				// image pixels, which are what the points store.
 				imgMap.ImageUrl =  Session["userid"] + "/" + Session["mapfilename"].ToString() ;
-				System.Drawing.Image picThis = System.Drawing.Image.FromFile(Request.PhysicalApplicationPath + Session["userid"]  + "/"+ Session["mapfilename"].ToString());
-				System.Drawing.Bitmap bmpAnother = new System.Drawing.Bitmap(picThis);
-				imgMap.Height = bmpAnother.Height;
-				imgMap.Width = bmpAnother.Width;
-				bmpAnother.Dispose();
-				picThis.Dispose();
+				System.Drawing.Image img = System.Drawing.Image.FromFile(Request.PhysicalApplicationPath + Session["userid"]  + "/"+ Session["mapfilename"].ToString());
+				System.Drawing.Bitmap bmap = new System.Drawing.Bitmap(img);
+				imgMap.Height = bmap.Height;
+				imgMap.Width = bmap.Width;
+				bmap.Dispose();
+				img.Dispose();
 				
 				// Mode is one of "browse", "add" or "edit". Map clicks add points only in add or
 				// edit mode.
@@ -79,12 +79,6 @@ namespace TourGuide
 				strConn = WebConfigurationManager.AppSettings["tg"];
 				myConn = new OdbcConnection(strConn);
 				myConn.Open();
-
-				OdbcConnection myConn2;
-				
-				myConn2 = new OdbcConnection(strConn);
-				myConn2.Open();
-
 
 				cmPaths = new OdbcCommand();
 				cmPaths.Connection  = myConn;
@@ -97,7 +91,6 @@ namespace TourGuide
 				ds = new DataSet();
 				ds.Reset();
 				odaPaths.Fill (ds);
-				myConn2.Close();
 
 				// The table is cached in Session so later postbacks navigate and edit without
 				// querying again.
@@ -210,8 +203,8 @@ namespace TourGuide
 				txtConnectorWeight.Text = dr[6].ToString();
 				// Flags are stored as "1" or "0", the same values GetIsAccessible and
 				// GetIsBothWays write.
-				chkAccessible.Checked = (dr[7].ToString()=="1"?true:false);
-				chkBothways.Checked = (dr[8].ToString()=="1"?true:false);
+				chkAccessible.Checked = dr[7].ToString()=="1";
+				chkBothways.Checked = dr[8].ToString()=="1";
 				
 				FillListBox(dr[9].ToString() , dr[10].ToString());
 
@@ -326,10 +319,6 @@ namespace TourGuide
 
 				cmPaths.ExecuteNonQuery();
 
-				odaPaths = new OdbcDataAdapter( cmPaths);
-				object[] objItem = new object[5];
-
-
 				// The new pathid is read back as the largest one, as placeedit does for nodeid.
 				DataRow dr = tblPath.NewRow();
 				cmPaths.Parameters.Clear();
@@ -364,7 +353,7 @@ namespace TourGuide
 			{	
 				// Edits the row the counter points at, which is the row ShowDataPath last
 				// displayed.
-				DataRow dr = tblPath.Rows[(int)(Session["counterpath"])];
+				DataRow dr = tblPath.Rows[(int)Session["counterpath"]];
 				
 				dr.BeginEdit();
 
@@ -504,13 +493,13 @@ namespace TourGuide
 			OdbcConnection myConn = new OdbcConnection(strConn);
 			myConn.Open();
 
-			OdbcCommand cmNodes = new OdbcCommand();
-			cmNodes.Connection  = myConn;
-			cmNodes.CommandType = CommandType.Text;
+			OdbcCommand cmTypes = new OdbcCommand();
+			cmTypes.Connection  = myConn;
+			cmTypes.CommandType = CommandType.Text;
 
-			cmNodes.CommandText = "Select typeid, typename from szTypes";
+			cmTypes.CommandText = "Select typeid, typename from szTypes";
 
-			dr = cmNodes.ExecuteReader();
+			dr = cmTypes.ExecuteReader();
 
 			ddCategory.DataSource = dr;
 			ddCategory.DataTextField = "typename";

@@ -73,8 +73,6 @@ namespace TourGuide {
 				cmTypes = new System.Data.Odbc.OdbcCommand();
 		
 				cmNodes.Connection = myConn;
-				cmNodes.CommandType = System.Data.CommandType.Text;
-
 				cmNodes.CommandType = CommandType.Text;
 				cmTypes.CommandText = "Select typeid, typename from sztypes";
 				cmTypes.Connection = myConn1;
@@ -105,7 +103,6 @@ namespace TourGuide {
 
 				DataTable t = ds.Tables[0];
 
-				Session.Add("ds", ds);
 				Session.Add("tbl" , t);
 				ShowData(i);
 
@@ -270,15 +267,11 @@ namespace TourGuide {
 			cmNodes.Connection = myConn;
 			cmNodes.CommandType = System.Data.CommandType.Text;
 		
-			string mySelect ;
-
 			DataTable t = (DataTable) Session["tbl"];
 
 			if(Session["mode"].ToString()=="add")
 			{
-				mySelect = "Insert into szNodes (NodeName, NodeDescription, nodex , nodey , nodetype,mapid )values (? , ? , ?, ?, ?, ?)";
-
-				cmNodes.CommandText = mySelect;
+				cmNodes.CommandText = "Insert into szNodes (NodeName, NodeDescription, nodex , nodey , nodetype,mapid )values (? , ? , ?, ?, ?, ?)";
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeName", txtPlaceName.Text));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeDescription", txtPlaceDescription.Text));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@nodex", GetCood(txtXCood)));
@@ -323,10 +316,8 @@ namespace TourGuide {
 
 				Session["tbl"] = t ;
 				
-				mySelect = "update  szNodes Set NodeName = ? , NodeDescription = ? , Nodex = ?, NodeY = ?" +
+				cmNodes.CommandText = "update  szNodes Set NodeName = ? , NodeDescription = ? , Nodex = ?, NodeY = ?" +
 					", nodetype= ?, mapid= ? Where nodeid = ?";
-				
-				cmNodes.CommandText = mySelect;
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeName", txtPlaceName.Text));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@NodeDescription", txtPlaceDescription.Text));
 				cmNodes.Parameters.Add(new System.Data.Odbc.OdbcParameter("@Nodex", GetCood(txtXCood)));

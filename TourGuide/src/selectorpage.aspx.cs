@@ -59,7 +59,7 @@ namespace TourGuide {
 		private void InitializeComponent()
 		{    
 			this.optAddMap.CheckedChanged += new System.EventHandler(this.optAddMap_CheckedChanged);
-			this.cmdSubmit.Click += new System.EventHandler(this.Button1_Click);
+			this.cmdSubmit.Click += new System.EventHandler(this.cmdSubmit_Click);
 			this.cmdGo.Click += new System.EventHandler(this.cmdGo_Click);
 			this.optEditmap.CheckedChanged += new System.EventHandler(this.optEditmap_CheckedChanged);
 			this.Load += new System.EventHandler(this.Page_Load);
@@ -138,11 +138,10 @@ namespace TourGuide {
 			System.Data.Odbc.OdbcCommand myCommand = new System.Data.Odbc.OdbcCommand();
 			myCommand.Connection = myConn ;
 			myCommand.CommandType = CommandType.Text ;
-			System.Data.Odbc.OdbcCommand odbcCommandadd  = myCommand;
-			odbcCommandadd.CommandText =  "insert into szmapdata (MapName,MapFile,UserID) values (?,?,?)";
-			odbcCommandadd.Parameters.Add(new System.Data.Odbc.OdbcParameter("@MapName", mapname));
-			odbcCommandadd.Parameters.Add(new System.Data.Odbc.OdbcParameter("@MapFile", mapfilename));
-			odbcCommandadd.Parameters.Add(new System.Data.Odbc.OdbcParameter("@UserID", Session["userid"].ToString()));
+			myCommand.CommandText =  "insert into szmapdata (MapName,MapFile,UserID) values (?,?,?)";
+			myCommand.Parameters.Add(new System.Data.Odbc.OdbcParameter("@MapName", mapname));
+			myCommand.Parameters.Add(new System.Data.Odbc.OdbcParameter("@MapFile", mapfilename));
+			myCommand.Parameters.Add(new System.Data.Odbc.OdbcParameter("@UserID", Session["userid"].ToString()));
 					
 			
 			myCommand.ExecuteNonQuery();
@@ -153,7 +152,7 @@ namespace TourGuide {
 		
 
 
-		private void Button1_Click(object sender, System.EventArgs e)
+		private void cmdSubmit_Click(object sender, System.EventArgs e)
 		{
 
 

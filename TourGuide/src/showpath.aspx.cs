@@ -18,7 +18,7 @@ namespace TourGuide {
 		private void Page_Load(object sender, System.EventArgs e)
 		{		
 			//sets a session id for the filename where the path is to be stored...
-			string str=Session.SessionID.ToString() + DateTime.Now.ToString() +".gif";
+			string str=Session.SessionID + DateTime.Now.ToString() +".gif";
 			str=str.Replace("/", "");
 			str=str.Replace(":", "");
 			Session.Add("newfilename",str);
